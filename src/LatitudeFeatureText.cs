@@ -1,0 +1,11 @@
+using ThinkGeo.MapSuite.Core;
+
+namespace ValueStyleWithCountries
+{
+    /// <summary>
+    /// Declares no members; no code shown here uses it.
+    /// </summary>
+    class LatitudeFeatureText
+    {
+    }
+}
