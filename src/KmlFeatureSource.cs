@@ -218,7 +218,7 @@ namespace ValueStyleWithCountries
                 {
                     processNodes(mg, manager, tempCollection, columnValues, stylesNode, fd);
                 }
-                XmlNodeList polygons = xmlNode.SelectNodes("kk:Polygon", manager);
+                XmlNodeList polygons = xmlNode.SelectNodes("kk:Polygon|kk:MultiGeometry/kk:Polygon", manager);
                 foreach (XmlNode polygon in polygons)
                 {
                     // Outer and inner rings are each added as a separate ring feature, not joined

@@ -1,0 +1,42 @@
+using System.Collections.ObjectModel;
+using System.Drawing;
+using System.Linq;
+using ThinkGeo.MapSuite.Core;
+using Xunit;
+
+namespace ValueStyleWithCountries.Tests
+{
+    public class KmlStyleTests
+    {
+        /// <summary>
+        /// Opens the KML text and draws all its features on a 100 by 100 bitmap showing the world
+        /// square 0,0 to 100,100, so world x, y lands on pixel x, 100 - y.
+        /// </summary>
+        static Bitmap Draw(string body, KmlStyle style)
+        {
+            KmlFeatureLayer layer = new KmlFeatureLayer(Kml.Document("<Folder><name>F</name>" + body + "</Folder>"), KmlStringType.String);
+            layer.FeatureSource.Open();
+            Bitmap bitmap = new Bitmap(100, 100);
+            style.Draw(layer.FeatureSource.GetAllFeatures(new string[0]), new GeoCanvas(bitmap, 0, 0, 100, 100), new Collection<SimpleCandidate>(), new Collection<SimpleCandidate>());
+            return bitmap;
+        }
+
+        static string Line(string styleUrl, int y)
+        {
+            return "<Placemark><styleUrl>" + styleUrl + "</styleUrl><LineString><coordinates>10," + y + " 90," + y + "</coordinates></LineString></Placemark>";
+        }
+
+        [Fact]
+        public void PointsGetThePushpinOrWithoutIconABlackCircle()
+        {
+            string point = "<Placemark><Point><coordinates>50,50</coordinates></Point></Placemark>";
+            Bitmap pushpin = Draw(point, new KmlStyle());
+            Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), pushpin.GetPixel(43, 43).ToArgb());
+            Assert.Equal(0, pushpin.GetPixel(40, 50).ToArgb());
+
+            Bitmap circle = Draw(point, new KmlStyle { DefaultIcon = null });
+            Assert.Equal(Color.Black.ToArgb(), circle.GetPixel(50, 50).ToArgb());
+            Assert.Equal(0, circle.GetPixel(43, 43).ToArgb());
+        }
+    }
+}
