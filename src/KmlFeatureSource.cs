@@ -158,6 +158,18 @@ namespace ValueStyleWithCountries
                     rootFolder.Name = kmlDocument.DocumentElement.ChildNodes[0].SelectSingleNode("kk:name", manager).InnerText.ToString();
                     rootFolder.tag = id;
                     id++;
+                    // Each Style with an id gives the line colour and width of its LineStyle.
+                    foreach (XmlNode style in kmlDocument.SelectNodes("//kk:Style[@id]", manager))
+                    {
+                        Dictionary<string, string> styleValues = new Dictionary<string, string>();
+                        XmlNode color = style.SelectSingleNode("kk:LineStyle/kk:color", manager);
+                        if (color != null)
+                            styleValues.Add("linecolor", color.InnerText.Trim());
+                        XmlNode width = style.SelectSingleNode("kk:LineStyle/kk:width", manager);
+                        if (width != null)
+                            styleValues.Add("linewidth", width.InnerText.Trim());
+                        globalStyles[style.Attributes["id"].Value] = styleValues;
+                    }
                     XmlNodeList folderNodes = kmlDocument.DocumentElement.ChildNodes[0].SelectNodes("kk:Folder", manager);
                     ProcessFolders(folderNodes, manager, rootFolder.Subfolders);
                 }
@@ -275,6 +287,7 @@ namespace ValueStyleWithCountries
                         {
                             string name = col.TrimStart(new char[] { '#' }).ToString();
                             columnValues.Add("name", name);
+                            foreach (KeyValuePair<string, string> style in globalStyles[name]) columnValues.Add(style.Key, style.Value);
                         }
                         catch (KeyNotFoundException)
                         {
@@ -286,6 +299,7 @@ namespace ValueStyleWithCountries
                         {
                             string name = col.ToString();
                             columnValues.Add("name", name);
+                            foreach (KeyValuePair<string, string> style in globalStyles[name]) columnValues.Add(style.Key, style.Value);
                         }
                         catch (KeyNotFoundException)
                         {
@@ -314,6 +328,7 @@ namespace ValueStyleWithCountries
                         {
                             string name = col.TrimStart(new char[] { '#' }).ToString();
                             columnValues.Add("name", name);
+                            foreach (KeyValuePair<string, string> style in globalStyles[name]) columnValues.Add(style.Key, style.Value);
                         }
                         catch (KeyNotFoundException)
                         {
@@ -350,6 +365,7 @@ namespace ValueStyleWithCountries
                         {
                             string name = col.TrimStart(new char[] { '#' }).ToString();
                             columnValues.Add("name", name);
+                            foreach (KeyValuePair<string, string> style in globalStyles[name]) columnValues.Add(style.Key, style.Value);
                         }
                         catch (KeyNotFoundException)
                         {

@@ -27,6 +27,32 @@ namespace ValueStyleWithCountries.Tests
         }
 
         [Fact]
+        public void LinesTakeTheColourAndWidthOfTheirStyle()
+        {
+            Bitmap bitmap = Draw("<Style id='red'><LineStyle><color>ff0000ff</color><width>4</width></LineStyle></Style>" +
+                "<Style id='blue'><LineStyle><color>ffff0000</color><width>2</width></LineStyle></Style>" +
+                Line("#red", 75) + Line("#blue", 25) +
+                "<Placemark><styleUrl>#blue</styleUrl><Polygon><outerBoundaryIs><LinearRing><coordinates>20,50 80,50 80,60 20,50</coordinates></LinearRing></outerBoundaryIs></Polygon></Placemark>",
+                new KmlStyle());
+
+            Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(50, 24).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(50, 26).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(50, 75).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(79, 45).ToArgb());
+            Assert.Equal(0, bitmap.GetPixel(50, 30).ToArgb());
+        }
+
+        [Fact]
+        public void PlacemarkWithAnUnknownStyleIsDrawnBlack()
+        {
+            KmlFeatureLayer layer = new KmlFeatureLayer(Kml.Document("<Folder><name>F</name>" + Line("#missing", 50) + "</Folder>"), KmlStringType.String);
+            layer.FeatureSource.Open();
+            Assert.Equal("missing", layer.FeatureSource.GetAllFeatures(new string[0]).Single().ColumnValues.Single().Value);
+
+            Assert.Equal(Color.Black.ToArgb(), Draw(Line("#missing", 50), new KmlStyle()).GetPixel(50, 50).ToArgb());
+        }
+
+        [Fact]
         public void PointsGetThePushpinOrWithoutIconABlackCircle()
         {
             string point = "<Placemark><Point><coordinates>50,50</coordinates></Point></Placemark>";
