@@ -1,8 +1,8 @@
 // Stand-in for the map library ThinkGeo.MapSuite.Core, which can't be had: drawing with System.Drawing.
 using System;
-using System.Collections.ObjectModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 
 namespace ThinkGeo.MapSuite.Core
 {
@@ -94,7 +94,7 @@ namespace ThinkGeo.MapSuite.Core
 
         public void DrawLine(Feature feature, GeoPen pen, DrawingLevel drawingLevel)
         {
-            PointF[] points = ToPixels(feature.GetShape().Vertices);
+            PointF[] points = ToPixels(feature);
             if (points.Length > 1)
             {
                 using (Pen drawingPen = ToPen(pen))
@@ -106,7 +106,7 @@ namespace ThinkGeo.MapSuite.Core
 
         public void DrawArea(Feature feature, GeoPen outlinePen, DrawingLevel drawingLevel)
         {
-            PointF[] points = ToPixels(feature.GetShape().Vertices);
+            PointF[] points = ToPixels(feature);
             if (points.Length > 1)
             {
                 using (Pen drawingPen = ToPen(outlinePen))
@@ -118,7 +118,7 @@ namespace ThinkGeo.MapSuite.Core
 
         public void DrawEllipse(Feature feature, float width, float height, GeoBrush fillBrush, DrawingLevel drawingLevel)
         {
-            PointF center = ToPixels(feature.GetShape().Vertices)[0];
+            PointF center = ToPixels(feature)[0];
             using (Brush brush = fillBrush.ToBrush())
             {
                 Draw(g => g.FillEllipse(brush, center.X - width / 2, center.Y - height / 2, width, height));
@@ -127,7 +127,7 @@ namespace ThinkGeo.MapSuite.Core
 
         public void DrawWorldImageWithoutScaling(GeoImage image, double centerXInWorld, double centerYInWorld, DrawingLevel drawingLevel)
         {
-            PointF center = ToPixels(new Collection<Vertex> { new Vertex(centerXInWorld, centerYInWorld) })[0];
+            PointF center = ToPixel(centerXInWorld, centerYInWorld);
             int width = image.Image.Width;
             int height = image.Image.Height;
             Draw(g => g.DrawImage(image.Image, new Rectangle((int)Math.Round(center.X - width / 2f), (int)Math.Round(center.Y - height / 2f), width, height)));
@@ -146,14 +146,14 @@ namespace ThinkGeo.MapSuite.Core
             return new Pen(pen.Color.Color, pen.Width);
         }
 
-        PointF[] ToPixels(Collection<Vertex> vertices)
+        PointF[] ToPixels(Feature feature)
         {
-            PointF[] points = new PointF[vertices.Count];
-            for (int i = 0; i < points.Length; i++)
-            {
-                points[i] = new PointF((float)(offsetX + (vertices[i].X - minX) * scale), (float)(offsetY + (maxY - vertices[i].Y) * scale));
-            }
-            return points;
+            return feature.GetShape().Vertices.Select(vertex => ToPixel(vertex.X, vertex.Y)).ToArray();
+        }
+
+        PointF ToPixel(double x, double y)
+        {
+            return new PointF((float)(offsetX + (x - minX) * scale), (float)(offsetY + (maxY - y) * scale));
         }
     }
 }
