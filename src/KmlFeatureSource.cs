@@ -5,6 +5,7 @@ using System.IO;
 using System.Xml;
 using System.Collections.ObjectModel;
 using System.Xml.XPath;
+using System.Globalization;
 
 namespace ValueStyleWithCountries
 {
@@ -51,7 +52,7 @@ namespace ValueStyleWithCountries
         public PointStyle tempPoint = new PointStyle();
         public LineStyle tempLine = new LineStyle();
 
-        public KmlFeatureSource() { }
+        public KmlFeatureSource() : this(null, KmlStringType.String) { }
         public KmlFeatureSource(string kmlString, KmlStringType stringType)
         {
             switch (stringType)
@@ -144,9 +145,9 @@ namespace ValueStyleWithCountries
 
         protected override void OpenCore()
         {
-            // Parses only while the combined layer is empty, so reopening does not add the same
-            // features twice.
-            if (inMemoryFeatureLayer.InternalFeatures.Count == 0)
+            // Parses only while the combined layer and the root folder are empty, so reopening does
+            // not add the same features or folders twice.
+            if (inMemoryFeatureLayer.InternalFeatures.Count == 0 && rootFolder.Subfolders.Count == 0)
             {
                 tempFeatures = new Collection<Feature>();
                 XmlNamespaceManager manager = new XmlNamespaceManager(kmlDocument.NameTable);
@@ -162,14 +163,18 @@ namespace ValueStyleWithCountries
                     foreach (XmlNode style in kmlDocument.SelectNodes("//kk:Style[@id]", manager))
                     {
                         Dictionary<string, string> styleValues = new Dictionary<string, string>();
+                        // KmlStyle reads both or neither, so a missing one takes the pen's own
+                        // default, black or 1.
                         XmlNode color = style.SelectSingleNode("kk:LineStyle/kk:color", manager);
-                        if (color != null)
-                            styleValues.Add("linecolor", color.InnerText.Trim());
                         XmlNode width = style.SelectSingleNode("kk:LineStyle/kk:width", manager);
-                        if (width != null)
-                            styleValues.Add("linewidth", width.InnerText.Trim());
+                        if (color != null || width != null)
+                        {
+                            styleValues.Add("linecolor", color == null ? "ff000000" : color.InnerText.Trim());
+                            styleValues.Add("linewidth", width == null ? "1" : width.InnerText.Trim());
+                        }
                         globalStyles[style.Attributes["id"].Value] = styleValues;
                     }
+                    ProcessPlacemark(rootFolder, kmlDocument.DocumentElement.ChildNodes[0], manager);
                     XmlNodeList folderNodes = kmlDocument.DocumentElement.ChildNodes[0].SelectNodes("kk:Folder", manager);
                     ProcessFolders(folderNodes, manager, rootFolder.Subfolders);
                 }
@@ -252,8 +257,8 @@ namespace ValueStyleWithCountries
 
         /// <summary>
         /// Takes only the first two numbers of each coordinate tuple, as x then y:
-        /// "-122.08,37.42,0" gives the vertex (-122.08, 37.42). double.Parse follows the current
-        /// culture.
+        /// "-122.08,37.42,0" gives the vertex (-122.08, 37.42). The numbers are read with the
+        /// invariant culture, so a dot is always the decimal point.
         /// </summary>
         private void processNodes(XmlNode geometry, XmlNamespaceManager manager, Collection<Feature> tempCollection,
             Dictionary<string, string> columnValues, XmlNode stylesNode, KMLFolderData fd)
@@ -270,7 +275,7 @@ namespace ValueStyleWithCountries
                 {
                     string temp = coordinatePair;
                     string[] xy = temp.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                    Vertex vertex = new Vertex(double.Parse(xy[0]), double.Parse(xy[1]));
+                    Vertex vertex = new Vertex(double.Parse(xy[0], CultureInfo.InvariantCulture), double.Parse(xy[1], CultureInfo.InvariantCulture));
                     vertices.Add(vertex);
                 }
                 RingShape shape = new RingShape(vertices);
@@ -318,7 +323,7 @@ namespace ValueStyleWithCountries
                 string coordinates = node.SelectSingleNode("kk:coordinates", manager).InnerText.Trim();
                 // A point is one tuple split on commas; only the first two values are used.
                 string[] coordinatePair = coordinates.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                PointShape shape = new PointShape((double.Parse(coordinatePair[0])), (double.Parse(coordinatePair[1])));
+                PointShape shape = new PointShape((double.Parse(coordinatePair[0], CultureInfo.InvariantCulture)), (double.Parse(coordinatePair[1], CultureInfo.InvariantCulture)));
                 if (columnValues.Count == 0 && stylesNode != null)
                 {
                     string col = stylesNode.InnerText;
@@ -352,7 +357,7 @@ namespace ValueStyleWithCountries
                 {
                     string temp = coordinatePair;
                     string[] xy = temp.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                    Vertex vertex = new Vertex(double.Parse(xy[0]), double.Parse(xy[1]));
+                    Vertex vertex = new Vertex(double.Parse(xy[0], CultureInfo.InvariantCulture), double.Parse(xy[1], CultureInfo.InvariantCulture));
                     vertices.Add(vertex);
                 }
                 LineShape shape = new LineShape(vertices);

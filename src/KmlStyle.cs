@@ -51,11 +51,13 @@ namespace ValueStyleWithCountries
                             }
                             else 
                             {
-                                // Assumes the feature is one PointShape; a multipoint gives null
-                                // here.
+                                // A multipoint gives null here and gets the icon at each of its points.
                                 PointShape pointShape = feature.GetShape() as PointShape;
                                 // The icon is drawn at its pixel size at every zoom level.
-                                canvas.DrawWorldImageWithoutScaling(defaultIcon, pointShape.X, pointShape.Y, DrawingLevel.LevelOne);
+                                foreach (PointShape point in pointShape != null ? new Collection<PointShape> { pointShape } : ((MultipointShape)feature.GetShape()).Points)
+                                {
+                                    canvas.DrawWorldImageWithoutScaling(defaultIcon, point.X, point.Y, DrawingLevel.LevelOne);
+                                }
                             }
                             break;
                         }
@@ -78,7 +80,7 @@ namespace ValueStyleWithCountries
 
         /// <summary>
         /// Black pen of default width unless the feature has more than one column; then both
-        /// linecolor and linewidth must be present, and the width must parse as an integer.
+        /// linecolor and linewidth must be present, and the width must parse as a number.
         /// </summary>
         private GeoPen GetGeoPen(Feature feature)
         {
@@ -91,7 +93,7 @@ namespace ValueStyleWithCountries
                 string linewidth = feature.ColumnValues["linewidth"];
 
                 GeoColor geocolor = GetGeoColor(linecolor);
-                int width = int.Parse(linewidth);
+                float width = float.Parse(linewidth, System.Globalization.CultureInfo.InvariantCulture);
 
                 pen.Color = geocolor;
                 pen.Width = width;

@@ -118,10 +118,12 @@ namespace ThinkGeo.MapSuite.Core
 
         public void DrawEllipse(Feature feature, float width, float height, GeoBrush fillBrush, DrawingLevel drawingLevel)
         {
-            PointF center = ToPixels(feature)[0];
             using (Brush brush = fillBrush.ToBrush())
             {
-                Draw(g => g.FillEllipse(brush, center.X - width / 2, center.Y - height / 2, width, height));
+                foreach (PointF center in ToPixels(feature))
+                {
+                    Draw(g => g.FillEllipse(brush, center.X - width / 2, center.Y - height / 2, width, height));
+                }
             }
         }
 

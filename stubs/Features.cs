@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace ThinkGeo.MapSuite.Core
 {
@@ -42,6 +43,17 @@ namespace ThinkGeo.MapSuite.Core
 
         public double X { get { return Vertices[0].X; } }
         public double Y { get { return Vertices[0].Y; } }
+    }
+
+    public class MultipointShape : BaseShape
+    {
+        public MultipointShape(IEnumerable<PointShape> points)
+            : base(points.SelectMany(point => point.Vertices), WellKnownType.Multipoint)
+        {
+            Points = new Collection<PointShape>(new List<PointShape>(points));
+        }
+
+        public Collection<PointShape> Points { get; }
     }
 
     public class LineShape : BaseShape

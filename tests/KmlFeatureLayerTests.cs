@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using ThinkGeo.MapSuite.Core;
 using Xunit;
 
@@ -12,6 +14,7 @@ namespace ValueStyleWithCountries.Tests
         public void FileGivesEveryGeometryAndTheFolderTree()
         {
             KmlFeatureLayer layer = new KmlFeatureLayer(Kml.WriteFile(
+                "<Placemark><Point><coordinates>1.5,2.25</coordinates></Point></Placemark>" +
                 "<Folder><name>Outer</name>" +
                 "<Placemark><MultiGeometry><Point><coordinates>1,2,0</coordinates></Point>" +
                 "<LineString><coordinates>0,0 1,1</coordinates></LineString>" +
@@ -20,13 +23,16 @@ namespace ValueStyleWithCountries.Tests
                 "<innerBoundaryIs><LinearRing><coordinates>1,1 2,1 2,2 1,1</coordinates></LinearRing></innerBoundaryIs></Polygon></Placemark>" +
                 "<Folder><name>Inner</name><Placemark><Point><coordinates>3,4</coordinates></Point></Placemark></Folder></Folder>" +
                 "<Folder><name>Second</name><Placemark><LineString><coordinates>0,0 2,2</coordinates></LineString></Placemark></Folder>"));
-            layer.FeatureSource.Open();
+            // Coordinates use a dot whatever the culture, here one with a decimal comma.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try { layer.FeatureSource.Open(); } finally { Thread.CurrentThread.CurrentCulture = culture; }
 
             var types = layer.FeatureSource.GetAllFeatures(new string[0]).Select(f => f.GetWellKnownType()).OrderBy(t => t);
-            Assert.Equal("Point,Point,Line,Line,Polygon,Polygon,Polygon", string.Join(",", types));
+            Assert.Equal("Point,Point,Point,Line,Line,Polygon,Polygon,Polygon", string.Join(",", types));
             PointShape point = (PointShape)layer.FeatureSource.GetAllFeatures(new string[0])[0].GetShape();
-            Assert.Equal(1, point.X);
-            Assert.Equal(2, point.Y);
+            Assert.Equal(1.5, point.X);
+            Assert.Equal(2.25, point.Y);
 
             KMLFolderData root = layer.RootFolder;
             KMLFolderData outer = root.Subfolders[0];
@@ -34,7 +40,7 @@ namespace ValueStyleWithCountries.Tests
             Assert.Equal(new[] { "Outer", "Second" }, root.Subfolders.Select(f => f.Name));
             Assert.Equal("Inner", outer.Subfolders[0].Name);
             Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { root.tag, outer.tag, outer.Subfolders[0].tag, root.Subfolders[1].tag });
-            Assert.Equal(new[] { 5, 1, 1 }, new[] { outer, outer.Subfolders[0], root.Subfolders[1] }.Select(f => f.folderFeatures.InternalFeatures.Count));
+            Assert.Equal(new[] { 1, 5, 1, 1 }, new[] { root, outer, outer.Subfolders[0], root.Subfolders[1] }.Select(f => f.folderFeatures.InternalFeatures.Count));
         }
 
         [Fact]
@@ -48,6 +54,10 @@ namespace ValueStyleWithCountries.Tests
             empty.FeatureSource.Open();
             Assert.Empty(empty.RootFolder.Subfolders);
             Assert.Empty(empty.FeatureSource.GetAllFeatures(new string[0]));
+
+            KmlFeatureSource blank = new KmlFeatureSource();
+            blank.Open();
+            Assert.Empty(blank.GetAllFeatures(new string[0]));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
@@ -31,7 +32,8 @@ namespace ValueStyleWithCountries.Tests
         {
             Bitmap bitmap = Draw("<Style id='red'><LineStyle><color>ff0000ff</color><width>4</width></LineStyle></Style>" +
                 "<Style id='blue'><LineStyle><color>ffff0000</color><width>2</width></LineStyle></Style>" +
-                Line("#red", 75) + Line("#blue", 25) +
+                "<Style id='green'><LineStyle><color>ff00ff00</color></LineStyle></Style><Style id='wide'><LineStyle><width>2.5</width></LineStyle></Style>" +
+                Line("#red", 75) + Line("#blue", 25) + Line("#green", 10) + Line("#wide", 90) +
                 "<Placemark><styleUrl>#blue</styleUrl><Polygon><outerBoundaryIs><LinearRing><coordinates>20,50 80,50 80,60 20,50</coordinates></LinearRing></outerBoundaryIs></Polygon></Placemark>",
                 new KmlStyle());
 
@@ -40,6 +42,8 @@ namespace ValueStyleWithCountries.Tests
             Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(50, 75).ToArgb());
             Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(79, 45).ToArgb());
             Assert.Equal(0, bitmap.GetPixel(50, 30).ToArgb());
+            Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(50, 90).ToArgb());
+            Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(50, 10).ToArgb());
         }
 
         [Fact]
@@ -59,6 +63,12 @@ namespace ValueStyleWithCountries.Tests
             Bitmap pushpin = Draw(point, new KmlStyle());
             Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), pushpin.GetPixel(43, 43).ToArgb());
             Assert.Equal(0, pushpin.GetPixel(40, 50).ToArgb());
+
+            Bitmap multipoint = new Bitmap(100, 100);
+            new KmlStyle().Draw(new[] { new Feature(new MultipointShape(new[] { new PointShape(20, 20), new PointShape(80, 80) }), new Dictionary<string, string>()) },
+                new GeoCanvas(multipoint, 0, 0, 100, 100), new Collection<SimpleCandidate>(), new Collection<SimpleCandidate>());
+            Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), multipoint.GetPixel(20, 80).ToArgb());
+            Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), multipoint.GetPixel(80, 20).ToArgb());
 
             Bitmap circle = Draw(point, new KmlStyle { DefaultIcon = null });
             Assert.Equal(Color.Black.ToArgb(), circle.GetPixel(50, 50).ToArgb());
