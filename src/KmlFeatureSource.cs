@@ -112,7 +112,7 @@ namespace ValueStyleWithCountries
                 kfd.beginId = new Dictionary<int, DateTime>();
                 kfd.endId = new Dictionary<int, DateTime>();
 
-                kfd.Name = node.SelectSingleNode("kk:name", manager).InnerText.ToString();
+                kfd.Name = node.SelectSingleNode("kk:name", manager).InnerText;
                 kfd.tag = id;
                 id++;
                 // Without a TimeSpan, BeginTime and EndTime keep their default values and
@@ -156,7 +156,7 @@ namespace ValueStyleWithCountries
                 // The first child of kml is taken to be the Document and must have a name element.
                 if (kmlDocument.DocumentElement.HasChildNodes) // document node
                 {
-                    rootFolder.Name = kmlDocument.DocumentElement.ChildNodes[0].SelectSingleNode("kk:name", manager).InnerText.ToString();
+                    rootFolder.Name = kmlDocument.DocumentElement.ChildNodes[0].SelectSingleNode("kk:name", manager).InnerText;
                     rootFolder.tag = id;
                     id++;
                     // Each Style with an id gives the line colour and width of its LineStyle.
@@ -273,8 +273,7 @@ namespace ValueStyleWithCountries
 
                 foreach (string coordinatePair in coordinatePairs)
                 {
-                    string temp = coordinatePair;
-                    string[] xy = temp.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] xy = coordinatePair.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     Vertex vertex = new Vertex(double.Parse(xy[0], CultureInfo.InvariantCulture), double.Parse(xy[1], CultureInfo.InvariantCulture));
                     vertices.Add(vertex);
                 }
@@ -290,7 +289,7 @@ namespace ValueStyleWithCountries
                     {
                         try
                         {
-                            string name = col.TrimStart(new char[] { '#' }).ToString();
+                            string name = col.TrimStart(new char[] { '#' });
                             columnValues.Add("name", name);
                             foreach (KeyValuePair<string, string> style in globalStyles[name]) columnValues.Add(style.Key, style.Value);
                         }
@@ -302,7 +301,7 @@ namespace ValueStyleWithCountries
                     {
                         try
                         {
-                            string name = col.ToString();
+                            string name = col;
                             columnValues.Add("name", name);
                             foreach (KeyValuePair<string, string> style in globalStyles[name]) columnValues.Add(style.Key, style.Value);
                         }
@@ -323,7 +322,7 @@ namespace ValueStyleWithCountries
                 string coordinates = node.SelectSingleNode("kk:coordinates", manager).InnerText.Trim();
                 // A point is one tuple split on commas; only the first two values are used.
                 string[] coordinatePair = coordinates.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                PointShape shape = new PointShape((double.Parse(coordinatePair[0], CultureInfo.InvariantCulture)), (double.Parse(coordinatePair[1], CultureInfo.InvariantCulture)));
+                PointShape shape = new PointShape(double.Parse(coordinatePair[0], CultureInfo.InvariantCulture), double.Parse(coordinatePair[1], CultureInfo.InvariantCulture));
                 if (columnValues.Count == 0 && stylesNode != null)
                 {
                     string col = stylesNode.InnerText;
@@ -331,7 +330,7 @@ namespace ValueStyleWithCountries
                     {
                         try
                         {
-                            string name = col.TrimStart(new char[] { '#' }).ToString();
+                            string name = col.TrimStart(new char[] { '#' });
                             columnValues.Add("name", name);
                             foreach (KeyValuePair<string, string> style in globalStyles[name]) columnValues.Add(style.Key, style.Value);
                         }
@@ -355,8 +354,7 @@ namespace ValueStyleWithCountries
 
                 foreach (string coordinatePair in coordinatePairs)
                 {
-                    string temp = coordinatePair;
-                    string[] xy = temp.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] xy = coordinatePair.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     Vertex vertex = new Vertex(double.Parse(xy[0], CultureInfo.InvariantCulture), double.Parse(xy[1], CultureInfo.InvariantCulture));
                     vertices.Add(vertex);
                 }
@@ -368,7 +366,7 @@ namespace ValueStyleWithCountries
                     {
                         try
                         {
-                            string name = col.TrimStart(new char[] { '#' }).ToString();
+                            string name = col.TrimStart(new char[] { '#' });
                             columnValues.Add("name", name);
                             foreach (KeyValuePair<string, string> style in globalStyles[name]) columnValues.Add(style.Key, style.Value);
                         }

@@ -19,9 +19,7 @@ namespace ValueStyleWithCountries
         protected override Collection<LabelingCandidate> GetLabelingCandidateCore(Feature feature, GeoCanvas canvas)
         {
             // Candidates pass through unchanged, so labels match a plain TextStyle.
-            Collection<LabelingCandidate> candidates = base.GetLabelingCandidateCore(feature, canvas);
-
-            return candidates;
+            return base.GetLabelingCandidateCore(feature, canvas);
         }
 
     }
