@@ -117,15 +117,15 @@ namespace ValueStyleWithCountries
                 id++;
                 // Without a TimeSpan, BeginTime and EndTime keep their default values and
                 // HasTimeSpan is false.
-                XmlNode Timespan=node.SelectSingleNode("kk:TimeSpan", manager);
-                if (Timespan == null)
+                XmlNode timeSpan=node.SelectSingleNode("kk:TimeSpan", manager);
+                if (timeSpan == null)
                 {
                     kfd.HasTimeSpan = false;
                 }
                 else
                 {
-                    kfd.BeginTime= ProcessTimeSpanBegin(Timespan, manager);
-                    kfd.EndTime = ProcessTimeSpanEnd(Timespan, manager);
+                    kfd.BeginTime= ProcessTimeSpanBegin(timeSpan, manager);
+                    kfd.EndTime = ProcessTimeSpanEnd(timeSpan, manager);
                     kfd.HasTimeSpan = true;
                 
                 }
@@ -187,9 +187,9 @@ namespace ValueStyleWithCountries
         /// Returns the parsed begin, or the shared beginTime when begin is absent. DateTime.Parse
         /// throws on an unreadable value.
         /// </summary>
-        private DateTime ProcessTimeSpanBegin(XmlNode TimeSpan, XmlNamespaceManager manager)
+        private DateTime ProcessTimeSpanBegin(XmlNode timeSpan, XmlNamespaceManager manager)
         {
-            XmlNode begin = TimeSpan.SelectSingleNode("kk:begin", manager);
+            XmlNode begin = timeSpan.SelectSingleNode("kk:begin", manager);
 
            
             if (begin !=null)
@@ -204,10 +204,10 @@ namespace ValueStyleWithCountries
         /// <summary>
         /// Same fallback rule as the begin time, using the shared endTime.
         /// </summary>
-        private DateTime ProcessTimeSpanEnd(XmlNode TimeSpan, XmlNamespaceManager manager)
+        private DateTime ProcessTimeSpanEnd(XmlNode timeSpan, XmlNamespaceManager manager)
         {
          
-            XmlNode end = TimeSpan.SelectSingleNode("kk:end", manager);
+            XmlNode end = timeSpan.SelectSingleNode("kk:end", manager);
             if (end != null)
             {
                 endTime = DateTime.Parse(end.InnerText);
@@ -220,10 +220,10 @@ namespace ValueStyleWithCountries
         /// One columnValues dictionary is shared by every geometry of a placemark, so the style
         /// name found first applies to all of them.
         /// </summary>
-        private void ProcessPlacemark(KMLFolderData fd, XmlNode placemark, XmlNamespaceManager manager)
+        private void ProcessPlacemark(KMLFolderData fd, XmlNode parent, XmlNamespaceManager manager)
         {
             Collection<Feature> tempCollection=new Collection<Feature>();
-            XmlNodeList placemarks = placemark.SelectNodes("kk:Placemark", manager);
+            XmlNodeList placemarks = parent.SelectNodes("kk:Placemark", manager);
 
             foreach (XmlNode xmlNode in placemarks)
             {
@@ -246,9 +246,9 @@ namespace ValueStyleWithCountries
                         processNodes(ob, manager, tempCollection, columnValues, stylesNode, fd);
                     }
                     XmlNodeList innerBoundaries = polygon.SelectNodes("kk:innerBoundaryIs", manager);
-                    foreach (XmlNode ob in innerBoundaries)
+                    foreach (XmlNode ib in innerBoundaries)
                     {
-                        processNodes(ob, manager, tempCollection, columnValues, stylesNode, fd);
+                        processNodes(ib, manager, tempCollection, columnValues, stylesNode, fd);
                     }
                 }
             }

@@ -13,7 +13,7 @@ namespace ValueStyleWithCountries
         /// Returns the extracted path, or null when no .kml entry lies inside that directory. An
         /// existing file of that name is overwritten.
         /// </summary>
-        public string ProcessUnZip(string fileToUpZip)
+        public string ProcessUnZip(string fileToUnZip)
         {
             ZipInputStream s = null;
             ZipEntry theEntry = null;
@@ -22,7 +22,7 @@ namespace ValueStyleWithCountries
             FileStream streamWriter = null;
             try
             {
-				s = new ZipInputStream(File.OpenRead(fileToUpZip));
+				s = new ZipInputStream(File.OpenRead(fileToUnZip));
 				
 				//Handle the files stored in the .zip file
 				while ((theEntry = s.GetNextEntry()) != null) {
@@ -31,7 +31,7 @@ namespace ValueStyleWithCountries
 						
 							if (theEntry.Name.EndsWith(".kml", StringComparison.InvariantCultureIgnoreCase)) {
 								
-                                string inputFilePath = Path.GetDirectoryName(fileToUpZip);
+                                string inputFilePath = Path.GetDirectoryName(fileToUnZip);
                                 string entryFileName = Path.Combine(inputFilePath, theEntry.Name);
 
                                 // Zip entry names use forward slashes and are switched to Windows
